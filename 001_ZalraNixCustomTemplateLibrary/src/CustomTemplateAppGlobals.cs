@@ -59,7 +59,7 @@ namespace ZalraNix.CustomTemplate.Library
 
         public static bool UnitTesting { get; set; }
 
-        public static SystemDataRepository DataRepository { get; set; }
+        public static SystemDataRepository DataRepository { get => SystemGlobals.DataRepository; set => SystemGlobals.DataRepository = value; }
 
         public static CustomTemplateLookupContext LookupContext { get; set; }
 
@@ -173,12 +173,13 @@ namespace ZalraNix.CustomTemplate.Library
             switch (platform)
             {
                 case DbPlatforms.Sqlite:
-                    // The file path is later joined to the file name by plain concatenation, so it
-                    // must end in a backslash; e.g. "C:\Data" plus "app.sqlite" would otherwise
-                    // give "C:\Dataapp.sqlite".
-                    if (!masterRecord.FilePath.EndsWith('\\'))
+                    // The file path is joined to the file name by plain concatenation, here and in
+                    // the data processor, so it must end in the platform's directory separator;
+                    // e.g. "C:\Data" plus "app.sqlite" would otherwise give "C:\Dataapp.sqlite".
+                    if (!masterRecord.FilePath.EndsWith(Path.DirectorySeparatorChar))
                     {
-                        masterRecord.FilePath += "\\";
+                        masterRecord.FilePath += Path.DirectorySeparatorChar;
+                        SqliteDataProcessor.FilePath = masterRecord.FilePath;
                     }
 
                     if (File.Exists(masterRecord.FilePath + masterRecord.FileName))

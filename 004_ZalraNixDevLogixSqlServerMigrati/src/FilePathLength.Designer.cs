@@ -7,7 +7,23 @@ using ZalraNix.DevLogix.SqlServer;
 
 namespace ZalraNix.DevLogix.SqlServer.Migrations
 {
+    [DbContext(typeof(DevLogixSqlServerDbContext))]
+    [Migration("20230713030000_FilePathLength")]
     public partial class FilePathLength : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AlterColumn<string>(
+                name: "FilePath",
+                table: "ProjectFile",
+                type: "nvarchar(250)",
+                maxLength: 250,
+                nullable: true,
+                oldClrType: typeof(string),
+                oldType: "nvarchar(50)",
+                oldMaxLength: 50,
+                oldNullable: true);
+        }
     }
 }

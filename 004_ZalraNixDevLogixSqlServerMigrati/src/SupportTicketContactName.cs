@@ -12,5 +12,15 @@ namespace ZalraNix.DevLogix.SqlServer.Migrations
     [Migration("20230708234812_SupportTicketContactName")]
     public partial class SupportTicketContactName : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "ContactName",
+                table: "SupportTicket",
+                type: "nvarchar(50)",
+                maxLength: 50,
+                nullable: true);
+        }
     }
 }

@@ -11,5 +11,14 @@ namespace ZalraNix.DevLogix.SqlServer.Migrations
     [Migration("20230705211432_SupportTicketCost")]
     public partial class SupportTicketCost : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<decimal>(
+                name: "Cost",
+                table: "SupportTicket",
+                type: "decimal(18,2)",
+                nullable: true);
+        }
     }
 }

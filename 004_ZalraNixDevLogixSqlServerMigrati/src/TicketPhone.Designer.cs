@@ -12,5 +12,15 @@ namespace ZalraNix.DevLogix.SqlServer.Migrations
     [Migration("20230705153508_TicketPhone")]
     public partial class TicketPhone : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "PhoneNumber",
+                table: "SupportTicket",
+                type: "nvarchar(50)",
+                maxLength: 50,
+                nullable: true);
+        }
     }
 }

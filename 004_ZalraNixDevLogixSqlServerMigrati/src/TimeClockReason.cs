@@ -11,5 +11,14 @@ namespace ZalraNix.DevLogix.SqlServer.Migrations
     [Migration("20230705082912_TimeClockReason")]
     public partial class TimeClockReason : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "Reason",
+                table: "TimeClock",
+                type: "nvarchar(max)",
+                nullable: true);
+        }
     }
 }
