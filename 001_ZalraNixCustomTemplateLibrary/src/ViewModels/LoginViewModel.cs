@@ -356,8 +356,6 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
                         }
                         master.FilePath = result.SqliteLoginViewModel.FilePath;
                         master.FileName = result.SqliteLoginViewModel.FileName;
-                        // The plain password from the dialog goes to the processor here; only the
-                        // copy stored in ConnectToMaster is encrypted.
                         CustomTemplateAppGlobals.SetupDataProcessors(master);
                         ConnectToMaster(result);
                         if (oldLates)
@@ -385,7 +383,9 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
                         master.Database = result.SqlServerLoginViewModel.Database;
                         master.AuthenticationType = (byte) result.SqlServerLoginViewModel.SecurityType;
                         master.Username = result.SqlServerLoginViewModel.UserName;
-                        master.Password = result.SqlServerLoginViewModel.Password;
+                        // Encrypted as a stored password is, since SetupDataProcessors decrypts it
+                        // for the processor.
+                        master.Password = result.SqlServerLoginViewModel.Password.EncryptDatabasePassword();
                         CustomTemplateAppGlobals.SetupDataProcessors(master);
                         ConnectToMaster(result);
                         if (oldSql)
