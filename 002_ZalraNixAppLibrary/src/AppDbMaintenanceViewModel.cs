@@ -10,10 +10,20 @@ namespace ZalraNix.App.Library
     {
         public RelayCommand SaveSelectButtonCommand { get; set; }
 
+        protected AppDbMaintenanceViewModel()
+        {
+            SaveSelectButtonCommand = new RelayCommand(OnSaveSelect);
+        }
+
+        /// <summary>
+        /// Saves the record and selects it in the lookup that opened this screen.
+        /// </summary>
+        protected abstract void OnSaveSelect();
+
         protected override void Initialize()
         {
-            // Runs the base setup before the read-only check so LookupAddViewArgs is available and
-            // SaveSelectButtonCommand is assigned; otherwise this line could dereference null.
+            // Runs the base setup before the read-only check so LookupAddViewArgs is available;
+            // SaveSelectButtonCommand was assigned by the constructor.
             base.Initialize();
             // Without lookup arguments, save-and-select keeps its enabled state.
             if (LookupAddViewArgs != null && LookupAddViewArgs.LookupReadOnlyMode)
