@@ -240,8 +240,8 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
                 return;
             }
 
-            var message1 = $"Are you sure you wish to delete this {CustomTemplateAppGlobals.Globals.AppItem}?";
-            var result = await ControlsGlobals.UserInterface.ShowYesNoMessageBox(message1, $"Confirm Delete");
+            var confirmMessage = $"Are you sure you wish to delete this {CustomTemplateAppGlobals.Globals.AppItem}?";
+            var result = await ControlsGlobals.UserInterface.ShowYesNoMessageBox(confirmMessage, "Confirm Delete");
 
             if (result == MessageBoxButtonsResult.Yes)
             {
@@ -346,10 +346,10 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
                     case DbPlatforms.Sqlite:
                         // Remembers the current SQLite file so the global processor can be pointed
                         // back at it once the new file has been read.
-                        var oldLates = CustomTemplateAppGlobals.SqliteDataProcessor != null;
+                        var oldSqlite = CustomTemplateAppGlobals.SqliteDataProcessor != null;
                         var path = string.Empty;
                         var file = string.Empty;
-                        if (oldLates)
+                        if (oldSqlite)
                         {
                             path = CustomTemplateAppGlobals.SqliteDataProcessor.FilePath;
                             file = CustomTemplateAppGlobals.SqliteDataProcessor.FileName;
@@ -358,7 +358,7 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
                         master.FileName = result.SqliteLoginViewModel.FileName;
                         CustomTemplateAppGlobals.SetupDataProcessors(master);
                         ConnectToMaster(result);
-                        if (oldLates)
+                        if (oldSqlite)
                         {
                             CustomTemplateAppGlobals.SqliteDataProcessor.FilePath = path;
                             CustomTemplateAppGlobals.SqliteDataProcessor.FileName = file;
@@ -415,14 +415,14 @@ namespace ZalraNix.CustomTemplate.Library.ViewModels
         /// </summary>
         private void ConnectToMaster(MasterRecordEditorViewModel connection)
         {
-            var test = SystemGlobals.DataRepository.GetDataContext().GetTable<SystemMaster>().FirstOrDefault();
-            if (test != null)
+            var systemMaster = SystemGlobals.DataRepository.GetDataContext().GetTable<SystemMaster>().FirstOrDefault();
+            if (systemMaster != null)
             {
                 // Both SQLite and SQL Server fields are copied whatever the platform. Platform
                 // decides which set applies.
                 var master = new MasterRecord()
                 {
-                    Name = test.MasterName,
+                    Name = systemMaster.MasterName,
                     Platform = (byte)connection.DbPlatform,
                     FileName = connection.SqliteLoginViewModel.FileName,
                     FilePath = connection.SqliteLoginViewModel.FilePath,
