@@ -33,8 +33,6 @@ namespace ZalraNix.CustomTemplate.Library
 
         public abstract string AppDemoName { get; }
 
-        
-
         public abstract int AppVersionId { get; }
 
         public abstract string DebugFolder { get; }
@@ -130,7 +128,7 @@ namespace ZalraNix.CustomTemplate.Library
         public void UtInitialize(TestDataRepository testDataRepository)
         {
             UnitTesting = true;
-            DbLookup.SystemGlobals.UnitTestMode = true;
+            SystemGlobals.UnitTestMode = true;
             InitSettings();
             LookupContext = GetNewLookupContext();
             DataRepository = testDataRepository;
@@ -158,7 +156,6 @@ namespace ZalraNix.CustomTemplate.Library
         /// <returns>String.Empty if successful.  String of error message if not.</returns>
         public static string LoginToMasterRecord(MasterRecord masterRecord)
         {
-            
             // The sender is null because the event is static.
             AppSplashProgress?.Invoke(null, new AppProgressArgs($"Migrating the {masterRecord.Name} Database."));
             DbPlatform = (DbPlatforms)masterRecord.Platform;
@@ -169,8 +166,7 @@ namespace ZalraNix.CustomTemplate.Library
             LookupContext.Initialize();
             SystemMaster systemMaster = null;
             var errorString = string.Empty;
-            var platform = (DbPlatforms) masterRecord.Platform;
-            switch (platform)
+            switch (DbPlatform)
             {
                 case DbPlatforms.Sqlite:
                     // The file path is joined to the file name by plain concatenation, here and in
@@ -191,7 +187,7 @@ namespace ZalraNix.CustomTemplate.Library
                             // it is reported as a permissions problem instead of throwing.
                             fileInfo.IsReadOnly = false;
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             return $"Can't access Data file path: {masterRecord.FilePath}.  You must run this program as administrator.";
                         }
@@ -242,12 +238,12 @@ namespace ZalraNix.CustomTemplate.Library
                     {
                         // Probing the first SystemMaster row throws when the table is absent or
                         // empty; in that case a migration is attempted, and its result is ignored.
-                        var t = SystemGlobals.DataRepository.GetDataContext().GetTable<SystemMaster>();
+                        var systemMasterTable = SystemGlobals.DataRepository.GetDataContext().GetTable<SystemMaster>();
                         try
                         {
-                            var appGuid = t.FirstOrDefault().AppGuid;
+                            _ = systemMasterTable.FirstOrDefault().AppGuid;
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             MigrateContext(db);
                         }
@@ -297,7 +293,6 @@ namespace ZalraNix.CustomTemplate.Library
         {
             // The row uses a fresh GUID as its key so it cannot collide with the real SystemMaster
             // row; the processor argument is not used.
-            var result = true;
             var context = DataRepository.GetDataContext();
             var systemMasterTable = context.GetTable<SystemMaster>();
             var newSystemMaster = new SystemMaster
@@ -307,7 +302,7 @@ namespace ZalraNix.CustomTemplate.Library
             };
             var systemMasters = new List<SystemMaster> { newSystemMaster };
             context.AddRange(systemMasters);
-            result = context.Commit("Checking System Master", false);
+            var result = context.Commit("Checking System Master", false);
             if (result)
             {
                 // Removal runs only if the insert committed, so a failed insert leaves nothing
