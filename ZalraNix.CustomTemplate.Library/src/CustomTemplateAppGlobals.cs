@@ -294,7 +294,6 @@ namespace ZalraNix.CustomTemplate.Library
             // The row uses a fresh GUID as its key so it cannot collide with the real SystemMaster
             // row; the processor argument is not used.
             var context = DataRepository.GetDataContext();
-            var systemMasterTable = context.GetTable<SystemMaster>();
             var newSystemMaster = new SystemMaster
             {
                 MasterName = Guid.NewGuid().ToString(),
