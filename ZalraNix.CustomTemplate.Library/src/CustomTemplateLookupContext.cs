@@ -10,7 +10,7 @@ namespace ZalraNix.CustomTemplate.Library
     /// Its data processor always follows the active processor, so it points at whichever database
     /// was last selected.
     /// </summary>
-    public abstract class CustomTemplateLookupContext : ZalraNix.DbLookup.EfCore.LookupContext
+    public abstract class CustomTemplateLookupContext : LookupContext
     {
         public override DbDataProcessor DataProcessor
         {

@@ -42,7 +42,6 @@ namespace ZalraNix.CustomTemplate.Library
 
         public override void SetProcessor(DbDataProcessor processor)
         {
-            return;
         }
 
         public override void SetConnectionString(string connectionString)
